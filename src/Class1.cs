@@ -27,9 +27,9 @@ namespace RegisterBackstageX64
         {
             RegistryKey hHive = RegistryKey.OpenBaseKey(hive, view);
             // The last backslash splits the path, e.g. "A\B\C" gives parent "A\B" and key "C". A
-            // path without a backslash gives -1 and Substring then throws.
+            // path without a backslash has the hive itself as parent (an empty parent path).
             int iLastIndex = subKey.LastIndexOf('\\');
-            String strParent = subKey.Substring(0, iLastIndex);
+            String strParent = subKey.Substring(0, Math.Max(iLastIndex, 0));
             String strValueName = subKey.Substring(iLastIndex + 1);
             RegistryKey destKey = hHive.OpenSubKey(strParent, true);
             // DeleteSubKey throws if the key still has subkeys.
