@@ -12,7 +12,10 @@ namespace RegisterBackstageX64
             RegistryKey hHive = RegistryKey.OpenBaseKey(hive, view);
             // CreateSubKey opens the key if it already exists, so existing values are overwritten
             // by Write.
-            _hKey = hHive.CreateSubKey(subKey);
+            using (hHive)
+            {
+                _hKey = hHive.CreateSubKey(subKey);
+            }
         }
 
         public void Write(string valueName, object value, RegistryValueKind valueKind)
@@ -33,7 +36,11 @@ namespace RegisterBackstageX64
             String strValueName = subKey.Substring(iLastIndex + 1);
             RegistryKey destKey = hHive.OpenSubKey(strParent, true);
             // DeleteSubKey throws if the key still has subkeys.
-            destKey.DeleteSubKey(strValueName);
+            using (hHive)
+            using (destKey)
+            {
+                destKey.DeleteSubKey(strValueName);
+            }
         }
     }
 
@@ -47,7 +54,10 @@ namespace RegisterBackstageX64
             // An empty subKey leaves the hive root as the source.
             if (subKey.Length > 0)
             {
-                _hKey = _hKey.OpenSubKey(subKey);
+                using (RegistryKey hHive = _hKey)
+                {
+                    _hKey = _hKey.OpenSubKey(subKey);
+                }
             }
         }
 
