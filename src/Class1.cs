@@ -72,11 +72,11 @@ namespace RegisterBackstageX64
             String[] strValueNames = _hKey.GetValueNames();
             foreach (String strValueName in strValueNames)
             {
-                RegistryValueKind kindResources = _hKey.GetValueKind(strValueName);
+                RegistryValueKind valueKind = _hKey.GetValueKind(strValueName);
                 // DoNotExpandEnvironmentNames keeps %VAR% text unexpanded so an ExpandString value
                 // is copied as written, not resolved against this machine's environment.
                 Object objValue = _hKey.GetValue(strValueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
-                destKey.Write(strValueName, objValue, kindResources);
+                destKey.Write(strValueName, objValue, valueKind);
             }
         }
     }
