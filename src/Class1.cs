@@ -33,13 +33,13 @@ namespace RegisterBackstageX64
             // path without a backslash has the hive itself as parent (an empty parent path).
             int iLastIndex = subKey.LastIndexOf('\\');
             String strParent = subKey.Substring(0, Math.Max(iLastIndex, 0));
-            String strValueName = subKey.Substring(iLastIndex + 1);
+            String strKeyName = subKey.Substring(iLastIndex + 1);
             RegistryKey destKey = hHive.OpenSubKey(strParent, true);
             // DeleteSubKey throws if the key still has subkeys.
             using (hHive)
             using (destKey)
             {
-                destKey.DeleteSubKey(strValueName);
+                destKey.DeleteSubKey(strKeyName);
             }
         }
     }
